@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class OnOffer : MonoBehaviour {
+	public GameObject nextCliff;
+}

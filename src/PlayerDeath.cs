@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class PlayerDeath : MonoBehaviour {
+	public int HP = 1000;
+	private LevelUI canVAS;
+
+	void Awake(){
+		canVAS = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
+	}
+
+	/// <summary>
+	/// The health bar follows HP; only the hit that takes HP from above 0 to 0 or below calls Dead.
+	/// </summary>
+	public void ApplyDamagePlayer(int damage){
+		bool alive = HP > 0;
+		HP -= damage;
+		canVAS.health.valueCurrent = HP;
+		if (alive && HP <= 0)
+			canVAS.Dead ();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ScrollIndexCallback2 : MonoBehaviour {
+	public Button coverButton;
+	public Text presentScoreS, bestScoreS, noOfKillsS, noOfVirusS, noOfAntidoteS, noOfGoldS, noOfGemS;
+}
