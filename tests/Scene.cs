@@ -116,6 +116,7 @@ public abstract class Scene
 		ui.gunsguns = new[] { Obj("gunModel") };
 		playerDeath = Add<PlayerDeath>("PlayerCollider");
 		playerDeath.tag = "Player";
+		playerDeath.transform.position = new Vector3(-20, 0, 0);
 		Box(playerDeath.gameObject);
 		ui.PlayerCollider = playerDeath.gameObject;
 

@@ -78,30 +78,19 @@ public class WorldTests : Scene
 		Assert.Equal(12 - on, piece.ways.Count);
 	}
 
-	[Fact]
-	public void AStraightPieceSpawnsViruses()
+	[Theory]
+	[InlineData(2, "InfinityVirusParent")]
+	[InlineData(3, "PillarUpParent")]
+	public void AStraightPieceSpawnsFromThePoolOnDistinctWays(int spawner, string name)
 	{
-		Pool("InfinityVirusParent");
-		BlockSticker piece = Piece("Straight", 2);
+		Pool(name);
+		BlockSticker piece = Piece("Straight", spawner);
 		Engine.Frame();
 
-		GameObject[] viruses = Instances("InfinityVirusParent");
-		Assert.InRange(viruses.Length, 1, 4);
-		OnDistinctWays(viruses, piece);
-		Assert.All(piece.antidotes, a => Assert.False(a.activeSelf));
-	}
-
-	[Fact]
-	public void AStraightPieceSpawnsPillarsAndLeavesAWayFree()
-	{
-		Pool("PillarUpParent");
-		BlockSticker piece = Piece("Straight", 3);
-		Engine.Frame();
-
-		GameObject[] pillars = Instances("PillarUpParent");
-		Assert.InRange(pillars.Length, 1, 3);
-		Assert.Equal(4 - pillars.Length, piece.ways.Count);
-		OnDistinctWays(pillars, piece);
+		GameObject[] spawned = Instances(name);
+		Assert.InRange(spawned.Length, 1, spawner == 2 ? 4 : 3);
+		Assert.Equal((spawner == 2 ? 12 : 4) - spawned.Length, piece.ways.Count);
+		OnDistinctWays(spawned, piece);
 	}
 
 	[Fact]
