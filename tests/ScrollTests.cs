@@ -120,6 +120,6 @@ public class ScrollTests : Scene
 		scroll.content.position = new Vector3(0, 0, 0);
 		Engine.Run(0.2f);
 		Assert.Equal(new[] { 0f, 100, 200 }, Instances("Cell").Select(c => c.transform.localPosition.x).OrderBy(x => x));
-		Assert.Empty(Instances("Cell").Where(c => c.transform.parent != scroll.content));
+		Assert.DoesNotContain(Instances("Cell"), c => c.transform.parent != scroll.content);
 	}
 }

@@ -9,9 +9,9 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 
-		internal Bounds bounds => new Bounds(transform.position + center, size);
+		internal Bounds bounds => new Bounds(transform.position, size);
 	}
 
 	public class Rigidbody : Component
