@@ -21,6 +21,7 @@ public class ScrollTests : Scene
 		RectTransform cell = Rect("Cell");
 		cell.width = 100;
 		cell.tag = "Cell";
+		Add<Text>("Label", cell.gameObject).text = "-";
 		scroll.cellPrefab = Engine.Prefab(cell.gameObject);
 		scroll.totalCount = blocks;
 		for (int i = 0; i < blocks; i++)
@@ -112,6 +113,7 @@ public class ScrollTests : Scene
 		LoopHorizontalScrollRect scroll = List(4);
 		Engine.Run(0.2f);
 		Assert.Equal(new[] { 0f, 100, 200 }, Instances("Cell").Select(c => c.transform.localPosition.x));
+		Assert.All(Instances("Cell"), c => Assert.Equal("-", c.GetComponentInChildren<Text>().text));
 
 		scroll.content.position = new Vector3(-350, 0, 0);
 		Engine.Run(0.2f);

@@ -62,7 +62,7 @@ namespace UnityEngine
 					if (value is Array) copy[i] = CopyValue(list[i], map); else copy.Add(CopyValue(list[i], map));
 				return copy;
 			}
-			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
+			if (value != null && !(value is string) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
 			{
 				object copy = Activator.CreateInstance(value.GetType());
 				CopyFields(value, copy, map);
