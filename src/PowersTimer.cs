@@ -5,19 +5,29 @@ public class PowersTimer : MonoBehaviour {
 	public float timeLeft;
 	public GameObject power;
 	public bool powerShieldBool;
+	private LevelUI canVAS;
+
+	void Awake(){
+		canVAS = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
+	}
 
 	public void StartingTime(){
 		timeLeft = fullTime;
 	}
 
 	/// <summary>
-	/// Counts down on scaled time; at 0 the power and this object switch off.
+	/// Counts down on scaled time; at 0 the power ends: the cloak's materials are restored, the
+	/// score multiplier goes back to 1, and the power and this object switch off.
 	/// </summary>
 	void Update(){
 		timeLeft -= Time.deltaTime;
 		if (timeLeft <= 0) {
 			if (power)
 				power.SetActive (false);
+			if (gameObject == canVAS.cloak)
+				canVAS.CloakMaterial2To1 ();
+			if (gameObject == canVAS.scoreDouble || gameObject == canVAS.scoreTriple)
+				canVAS.scoremultiplier = 1;
 			gameObject.SetActive (false);
 		}
 	}

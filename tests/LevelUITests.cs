@@ -281,18 +281,21 @@ public class LevelUITests : Scene
 		Assert.Equal(flags.Select((f, i) => slot >= 8 && i / 2 == (slot - 8) / 2 && (i % 2 == 0 || slot % 2 == 1)), flags.Select(f => (bool)typeof(PrefabHolder).GetField(f).GetValue(ph)));
 		Time.timeScale = 1;
 		Engine.Run(10.1f);
-		Assert.False(powerObject.activeSelf);
+		Assert.Equal((false, 1), (powerObject.activeSelf, ui.scoremultiplier));
 		ui.GameInventoryUsage(slot);
 		Assert.Equal(0, ph.InventoryAmount[slot]);
 	}
 
 	[Fact]
-	public void CloakMaterialsSwapAndRestore()
+	public void TheCloakSwapsTheMaterialsUntilItsTimeRunsOut()
 	{
 		Level();
-		ui.CloakMaterial1To2();
+		Engine.Frame();
+		ph.InventoryAmount[3] = 1;
+		ui.GameInventoryUsage(3);
 		Assert.Equal(new[] { 0, 0, 0, 1, 0 }.Select(i => ui.cloakMaterial2[i]), ui.cloakMeshRenderer.Concat<Renderer>(ui.gunMeshRenderer).Select(r => r.material));
-		ui.CloakMaterial2To1();
+		Time.timeScale = 1;
+		Engine.Run(10.1f);
 		Assert.Equal(ui.cloakMaterial1.Concat(ui.cloakMaterial3), ui.cloakMeshRenderer.Concat<Renderer>(ui.gunMeshRenderer).Select(r => r.material));
 	}
 
