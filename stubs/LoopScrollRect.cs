@@ -1,6 +1,7 @@
 // Stand-in for the LoopScrollRect plug-in's base class (UnityEngine.UI): the cells from
-// itemTypeStart to itemTypeEnd lie side by side under content, made from cellPrefab; each LateUpdate
-// hands UpdateItems the view's and the content's bounds along x.
+// itemTypeStart to itemTypeEnd lie side by side under content, made from cellPrefab, and each new
+// cell gets the message ScrollCellIndex with its index; each LateUpdate hands UpdateItems the view's
+// and the content's bounds along x.
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
@@ -34,7 +35,7 @@ namespace UnityEngine.UI
 		{
 			if (itemTypeEnd >= totalCount)
 				return 0;
-			RectTransform cell = NewCell(cells.Count == 0 ? 0 : End(cells[cells.Count - 1]));
+			RectTransform cell = NewCell(cells.Count == 0 ? 0 : End(cells[cells.Count - 1]), itemTypeEnd);
 			itemTypeEnd++;
 			cells.Add(cell);
 			return GetSize(cell);
@@ -45,7 +46,7 @@ namespace UnityEngine.UI
 			if (itemTypeStart <= 0)
 				return 0;
 			itemTypeStart--;
-			RectTransform cell = NewCell(0);
+			RectTransform cell = NewCell(0, itemTypeStart);
 			float size = GetSize(cell);
 			cell.localPosition = new Vector3(cells[0].localPosition.x - size, 0, 0);
 			cells.Insert(0, cell);
@@ -65,11 +66,12 @@ namespace UnityEngine.UI
 			return GetSize(cell);
 		}
 
-		RectTransform NewCell(float x)
+		RectTransform NewCell(float x, int index)
 		{
 			GameObject cell = Instantiate(cellPrefab, Vector3.zero, Quaternion.identity);
 			cell.transform.parent = content;
 			cell.transform.localPosition = new Vector3(x, 0, 0);
+			Engine.Send(cell, "ScrollCellIndex", index);
 			return (RectTransform)cell.transform;
 		}
 

@@ -9,30 +9,29 @@ public class ScrollTests : Scene
 {
 	static RectTransform Rect(string name) => new GameObject(name).AddComponent<RectTransform>();
 
-	LoopHorizontalScrollRect List(int blocks)
+	LoopHorizontalScrollRect List(int totalCount)
 	{
 		save = Add<SaveManager>("SaveManager");
 		save.levelInformation = new List<levelInfo> { new levelInfo { active = true, bestScore = 7 }, new levelInfo { active = true, noOfGem = 3 }, new levelInfo() };
 		LoopHorizontalScrollRect scroll = Rect("Panel").gameObject.AddComponent<LoopHorizontalScrollRect>();
 		scroll.Panel = scroll.gameObject;
 		scroll.content = Rect("Content");
+		scroll.content.parent = scroll.transform;
 		scroll.Rect = scroll.content.gameObject;
-		((RectTransform)scroll.transform).width = 250;
-		RectTransform cell = Rect("Cell");
-		cell.width = 100;
+		((RectTransform)scroll.transform).width = 3000;
+		ScrollIndexCallback2 cell = Rect("Cell").gameObject.AddComponent<ScrollIndexCallback2>();
+		((RectTransform)cell.transform).width = 950;
 		cell.tag = "Cell";
-		Add<Text>("Label", cell.gameObject).text = "-";
-		scroll.cellPrefab = Engine.Prefab(cell.gameObject);
-		scroll.totalCount = blocks;
-		for (int i = 0; i < blocks; i++)
+		cell.coverButton = cell.gameObject.AddComponent<Button>();
+		cell.coverButton.interactable = false;
+		foreach (var f in typeof(ScrollIndexCallback2).GetFields().Where(f => f.FieldType == typeof(Text)))
 		{
-			ScrollIndexCallback2 info = Rect("Block").gameObject.AddComponent<ScrollIndexCallback2>();
-			info.coverButton = info.gameObject.AddComponent<Button>();
-			info.coverButton.interactable = false;
-			foreach (var f in typeof(ScrollIndexCallback2).GetFields().Where(f => f.FieldType == typeof(Text)))
-				f.SetValue(info, Add<Text>());
-			scroll.blocks.Add(info.gameObject);
+			Text text = Add<Text>(f.Name, cell.gameObject);
+			text.text = "-";
+			f.SetValue(cell, text);
 		}
+		scroll.cellPrefab = Engine.Prefab(cell.gameObject);
+		scroll.totalCount = totalCount;
 		return scroll;
 	}
 
@@ -43,20 +42,21 @@ public class ScrollTests : Scene
 	}
 
 	[Fact]
-	public void TheLevelListLaysOutScrollsToTheLastLevelAndSwipesBack()
+	public void TheLevelListLaysOutTheCellsItMakesScrollsToTheLastLevelAndSwipesBack()
 	{
 		LoopHorizontalScrollRect scroll = List(4);
-		Engine.Frame();
+		Engine.Run(0.06f);
+		Assert.False(scroll.activate);
+		Engine.Run(0.04f);
+		Assert.True(scroll.activate);
 		Assert.Same(save.levelInformation, scroll.levelInformation);
 
-		for (int i = 0; i < 4; i++)
-			scroll.LayOuts();
-
 		var infos = scroll.blocks.Select(b => b.GetComponent<ScrollIndexCallback2>()).ToList();
+		Assert.Equal(Instances("Cell"), scroll.blocks);
 		Assert.Equal(new[] { 0f, 950, 1900, 2850 }, scroll.blocks.Select(b => b.transform.localPosition.x));
 		Assert.Equal(new[] { true, true, false, false }, infos.Select(b => b.coverButton.interactable));
-		Assert.Equal(new[] { "7", "0", "0", null }, infos.Select(b => b.bestScoreS.text));
-		Assert.Equal(new[] { "0", "3", "0", null }, infos.Select(b => b.noOfGemS.text));
+		Assert.Equal(new[] { "7", "0", "0", "-" }, infos.Select(b => b.bestScoreS.text));
+		Assert.Equal(new[] { "0", "3", "0", "-" }, infos.Select(b => b.noOfGemS.text));
 
 		scroll.horizontal = false;
 		scroll.ToInfinity();
@@ -108,20 +108,17 @@ public class ScrollTests : Scene
 	}
 
 	[Fact]
-	public void CellsAreAddedAtTheEdgesTheViewPassesAndRemovedBeyondTheThreshold()
+	public void CellsAreRemovedBeyondTheThresholdAndMadeAgainAtTheStart()
 	{
 		LoopHorizontalScrollRect scroll = List(4);
-		Engine.Run(0.2f);
-		Assert.Equal(new[] { 0f, 100, 200 }, Instances("Cell").Select(c => c.transform.localPosition.x));
-		Assert.All(Instances("Cell"), c => Assert.Equal("-", c.GetComponentInChildren<Text>().text));
+		Engine.Run(0.1f);
+		scroll.content.position = new Vector3(-3000, 0, 0);
+		Engine.Run(0.1f);
+		Assert.Equal(new[] { 2850f }, Instances("Cell").Select(c => c.transform.localPosition.x));
 
-		scroll.content.position = new Vector3(-350, 0, 0);
-		Engine.Run(0.2f);
-		Assert.Equal(new[] { 300f }, Instances("Cell").Select(c => c.transform.localPosition.x));
-
-		scroll.content.position = new Vector3(0, 0, 0);
-		Engine.Run(0.2f);
-		Assert.Equal(new[] { 0f, 100, 200 }, Instances("Cell").Select(c => c.transform.localPosition.x).OrderBy(x => x));
+		scroll.content.position = Vector3.zero;
+		Engine.Run(0.1f);
+		Assert.Equal(new[] { 0f, 950, 1900, 2850 }, Instances("Cell").Select(c => c.transform.localPosition.x).OrderBy(x => x));
 		Assert.DoesNotContain(Instances("Cell"), c => c.transform.parent != scroll.content);
 	}
 }

@@ -152,6 +152,8 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+
+		public T GetComponentInParent<T>() => GetComponent<T>() ?? (transform.parent ? transform.parent.GetComponentInParent<T>() : default);
 	}
 
 	public class Behaviour : Component
