@@ -25,6 +25,7 @@ public class HumanGuns : MonoBehaviour {
 
 	private Vector3 hitingPoint;
 	GameObject obj;
+	List<GameObject> upgradedGuns = new List<GameObject>();
 
 
 	/// <summary>
@@ -56,10 +57,13 @@ public class HumanGuns : MonoBehaviour {
 
 	/// <summary>
 	/// GunUpgradeAmount holds three entries per gun from index i: damage, fire rate, ammo. Gun 1
-	/// uses 3, 4 and 5.
+	/// uses 3, 4 and 5. Each gun gets its upgrades once, however often it is selected.
 	/// </summary>
 	void GunSpecifications(int i)
 	{
+		if (upgradedGuns.Contains (gun))
+			return;
+		upgradedGuns.Add (gun);
 		if (save.GunUpgradeAmount [i] == 2) 
 		{
 			gun.GetComponent<Guns> ().damage += gun.GetComponent<Guns> ().damage * 0;

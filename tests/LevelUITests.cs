@@ -304,6 +304,7 @@ public class LevelUITests : Scene
 	{
 		Level();
 		save.GunsUnlock = 1;
+		save.GunUpgradeAmount[0] = 4;
 		Engine.Frame();
 
 		ui.GunsUnlockText();
@@ -318,5 +319,7 @@ public class LevelUITests : Scene
 		Assert.Same(human.guns[1], human.gun);
 		Assert.Equal(new[] { false, true, false }, human.guns.Select(g => g.activeSelf));
 		Assert.Equal(1, human.anim.GetLayerWeight(3));
+		ui.SelectGun(0);
+		Assert.Equal(200, human.guns[0].GetComponent<Guns>().damage);
 	}
 }
