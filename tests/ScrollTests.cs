@@ -61,7 +61,7 @@ public class ScrollTests : Scene
 		scroll.horizontal = false;
 		scroll.ToInfinity();
 		Engine.Run(1);
-		Assert.InRange(scroll.Rect.transform.localPosition.x, -949, -700);
+		Assert.Equal(-712.5f, scroll.Rect.transform.localPosition.x, 0.01f);
 		Engine.Run(1.1f);
 		Assert.Equal(-950, scroll.Rect.transform.localPosition.x);
 		Assert.True(scroll.horizontal);

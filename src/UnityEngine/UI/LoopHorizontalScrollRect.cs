@@ -115,7 +115,7 @@ namespace UnityEngine.UI
 
         }
 
-        void tweenOnUpdateCallBack(int newValue)
+        void tweenOnUpdateCallBack(float newValue)
         {
 
 
