@@ -164,7 +164,7 @@ public class Guns : MonoBehaviour {
 
     /// <summary>
     /// Second round of an assault burst; ammo is checked again because the first round may have
-    /// used the last one.
+    /// used the last one, and the round is dropped if the first one's kill stopped the burst.
     /// </summary>
     IEnumerator MuzzlesAssault(Vector3 hits)
     {
@@ -172,7 +172,7 @@ public class Guns : MonoBehaviour {
         yield return new WaitForSeconds(muzzleWait);
         muzzle.enabled = false;
 
-        if (levelUiCanvas.bullet.valueCurrent > 0)
+        if (fireAssault && levelUiCanvas.bullet.valueCurrent > 0)
         {
             Transform some = PoolManager.Pools["Desert"].Spawn("PistolBullet", bulletSpawn.transform.position, bulletSpawn.transform.rotation);
             levelUiCanvas.bullet.valueCurrent -= 1;
