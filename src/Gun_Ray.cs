@@ -18,6 +18,7 @@ public class Gun_Ray : Gun {
 			// RaycastAll returns every collider along the ray up to maxRange, so one shot can hit
 			// several targets and surfaces.
 			RaycastHit[] raycasts = Physics.RaycastAll(position, direction, maxRange);
+			System.Array.Sort(raycasts, (a, b) => Vector3.Distance(position, a.point).CompareTo(Vector3.Distance(position, b.point)));
 			if(raycasts.Length > 0){
 				for (int i = 0; i < raycasts.Length; i++) {
 					if(raycasts[i].collider){
