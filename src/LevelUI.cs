@@ -916,6 +916,7 @@ public class LevelUI : MonoBehaviour
         for (int i = 0; i < GunsSelectText.Length; i++)
         {
             GunsSelectedText[i].SetActive(false);
+            GunsSelectText[i].SetActive(i <= save.GunsUnlock);
         }
         GunsSelectText[save.SelectedGun].SetActive(false);
         GunsSelectedText[save.SelectedGun].SetActive(true);
