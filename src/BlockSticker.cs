@@ -181,8 +181,8 @@ public class BlockSticker : MonoBehaviour {
 				pillarUp.Add ("PillarDown");
 				pillarUp.Add ("SlideDown");
 				randomWays = Random.Range (0, blockStick.ways.Count);
-				string temp = pillarUp[Random.Range (0, pillarUp.Count)];
-				PoolManager.Pools ["Desert"].Spawn (temp, blockStick.ways [randomWays].transform.position, blockStick.ways [randomWays].transform.rotation);
+				string pillarName = pillarUp[Random.Range (0, pillarUp.Count)];
+				PoolManager.Pools ["Desert"].Spawn (pillarName, blockStick.ways [randomWays].transform.position, blockStick.ways [randomWays].transform.rotation);
 				//Makes sure is unique
 				blockStick.ways.RemoveAt (randomWays);
 				// Only the first spawn can be "SlideDown". Every later spawn on this piece is
@@ -191,9 +191,9 @@ public class BlockSticker : MonoBehaviour {
 				randomAnti = Random.Range (0, blockStick.ways.Count);
 				for (int i = 0; i < randomAnti; i++) {
 					randomWays = Random.Range (0, blockStick.ways.Count);
-					string temp2 = pillarUp[Random.Range (0, pillarUp.Count)];
+					string nextPillarName = pillarUp[Random.Range (0, pillarUp.Count)];
 					//Randomly generates obstacles along a plane
-					PoolManager.Pools ["Desert"].Spawn (temp2, blockStick.ways [randomWays].transform.position, blockStick.ways [randomWays].transform.rotation);
+					PoolManager.Pools ["Desert"].Spawn (nextPillarName, blockStick.ways [randomWays].transform.position, blockStick.ways [randomWays].transform.rotation);
 					blockStick.ways.RemoveAt (randomWays);
 				}
 			}

@@ -21,7 +21,7 @@ public class CharacterMovement : MonoBehaviour
 	private int way;
 	private bool run = false;
 
-	private float x1;
+	private float path0X;
 
 	private void FixedUpdate()
 	{
@@ -169,7 +169,7 @@ public class CharacterMovement : MonoBehaviour
 		}
 
 		// Keeps lane 0's starting x so PlayerWaySetting can snap the lane back onto it.
-		x1 = path0[0].position.x;
+		path0X = path0[0].position.x;
 
 		run = true;
 	}
@@ -182,12 +182,12 @@ public class CharacterMovement : MonoBehaviour
 		gameObject.transform.position = new Vector3(transform.position.x,transform.position.y, cubing.transform.position.z);
 		foreach (Transform t in path0)
 		{
-			t.position = new Vector3(x1, t.transform.position.y, t.transform.position.z);
+			t.position = new Vector3(path0X, t.transform.position.y, t.transform.position.z);
 		}
 
 		if (iPath == 0)
 		{
-			cubing.transform.position = new Vector3(x1, cubing.transform.position.y, cubing.transform.position.z);
+			cubing.transform.position = new Vector3(path0X, cubing.transform.position.y, cubing.transform.position.z);
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class DamageManager : MonoBehaviour {
 	public GameObject son;
 	public int HP = 1000;
 	public int power;
-	private LevelUI canVAS;
+	private LevelUI levelUI;
 	public AlienType alienType;
 	private Transform explode;
 	private Transform cubePrefab;
@@ -21,7 +21,7 @@ public class DamageManager : MonoBehaviour {
 	/// </summary>
 	public void Awake()
 	{
-		canVAS = GameObject.Find("Canvas").GetComponent<LevelUI>();
+		levelUI = GameObject.Find("Canvas").GetComponent<LevelUI>();
 		power = HP;
 	}
 	
@@ -69,8 +69,8 @@ public class DamageManager : MonoBehaviour {
 			{
 				transform.parent.GetComponent<Animator>().SetTrigger("DeathFront");
 			}
-			canVAS.AlienScore(alienType);
-			canVAS.noOfKills++;
+			levelUI.AlienScore(alienType);
+			levelUI.noOfKills++;
 		}
 		// If the player was aiming at this alien, it goes back to running and stops both fire
 		// modes. The name test comes first, so an Icosphere target never needs a parent lookup.
@@ -89,8 +89,8 @@ public class DamageManager : MonoBehaviour {
 
 		if (alienType == AlienType.Grey11 || alienType == AlienType.Grey12)
 		{
-			canVAS.AlienScore(alienType);
-			canVAS.noOfVirus++;
+			levelUI.AlienScore(alienType);
+			levelUI.noOfVirus++;
 			Transform blood;
 			blood = PoolManager.Pools ["Desert"].Spawn ("RedBlood", transform.position, transform.rotation);
 			PoolManager.Pools ["Desert"].Despawn (blood, 1.5f);

@@ -26,9 +26,9 @@ public class Guns : MonoBehaviour {
     public AudioClip gunSound;
 
     public float muzzleWait = 0.02f;
-    Vector3 firePistol;
-    Vector3 fireAssaultGun;
-    GameObject objects;
+    Vector3 pistolHitPoint;
+    Vector3 assaultHitPoint;
+    GameObject target;
     float nextFire = 0.0F;
     public LevelUI levelUiCanvas;
     public HumanGuns palm;
@@ -62,8 +62,8 @@ public class Guns : MonoBehaviour {
                         levelUiCanvas.bullet.valueCurrent -= 1;
                         // Each round fired adds 1 to the score.
                         levelUiCanvas.score.valueCurrent += 1;
-                        pistolBullet.gameObject.GetComponent<Rigidbody>().velocity = (firePistol - bulletSpawn.transform.position).normalized * speed;
-                        objects.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
+                        pistolBullet.gameObject.GetComponent<Rigidbody>().velocity = (pistolHitPoint - bulletSpawn.transform.position).normalized * speed;
+                        target.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
                         PoolManager.Pools["Desert"].Despawn(pistolBullet, 4f);
 
 
@@ -77,8 +77,8 @@ public class Guns : MonoBehaviour {
                         }
                         if (Revolver && palm.save.Sound)
                         {
-                            Transform pistolSound1 = PoolManager.Pools["Desert"].Spawn("RevolverSound", transform.position, transform.rotation);
-                            PoolManager.Pools["Desert"].Despawn(pistolSound1, 2f);
+                            Transform revolverSound = PoolManager.Pools["Desert"].Spawn("RevolverSound", transform.position, transform.rotation);
+                            PoolManager.Pools["Desert"].Despawn(revolverSound, 2f);
                         }
                         muzzle.enabled = true;
                         StartCoroutine(Muzzles());
@@ -107,19 +107,19 @@ public class Guns : MonoBehaviour {
                     Transform assaultBullet = PoolManager.Pools["Desert"].Spawn("PistolBullet", bulletSpawn.transform.position, bulletSpawn.transform.rotation);
                     levelUiCanvas.bullet.valueCurrent -= 1;
                     levelUiCanvas.score.valueCurrent += 1;
-                    assaultBullet.gameObject.GetComponent<Rigidbody>().velocity = (fireAssaultGun - bulletSpawn.transform.position).normalized * speed;
-                    objects.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
+                    assaultBullet.gameObject.GetComponent<Rigidbody>().velocity = (assaultHitPoint - bulletSpawn.transform.position).normalized * speed;
+                    target.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
                     PoolManager.Pools["Desert"].Despawn(assaultBullet, 4f);
 
 
                     if (palm.save.Sound)
                     {
-                        Transform pistolSound = PoolManager.Pools["Desert"].Spawn("AK47Sound", transform.position, transform.rotation);
-                        PoolManager.Pools["Desert"].Despawn(pistolSound, 2f);
+                        Transform ak47Sound = PoolManager.Pools["Desert"].Spawn("AK47Sound", transform.position, transform.rotation);
+                        PoolManager.Pools["Desert"].Despawn(ak47Sound, 2f);
                     }
 
                     muzzle.enabled = true;
-                    StartCoroutine(MuzzlesAssault(fireAssaultGun));
+                    StartCoroutine(MuzzlesAssault(assaultHitPoint));
 
                 }
                 else if (levelUiCanvas.bullet.valueCurrent <= 0)
@@ -138,8 +138,8 @@ public class Guns : MonoBehaviour {
     public void Fire(Vector3 hit, GameObject obj)
     {
         fire = true;
-        firePistol = hit;
-        objects = obj;
+        pistolHitPoint = hit;
+        target = obj;
         characterDummy.GetComponent<CharacterMovement>().runSpeed = 1;
 
     }
@@ -147,8 +147,8 @@ public class Guns : MonoBehaviour {
     public void FireAssault(Vector3 hit, GameObject obj)
     {
         fireAssault = true;
-        fireAssaultGun = hit;
-        objects = obj;
+        assaultHitPoint = hit;
+        target = obj;
         characterDummy.GetComponent<CharacterMovement>().runSpeed = 1;
 
     }
@@ -166,7 +166,7 @@ public class Guns : MonoBehaviour {
     /// Second round of an assault burst; ammo is checked again because the first round may have
     /// used the last one, and the round is dropped if the first one's kill stopped the burst.
     /// </summary>
-    IEnumerator MuzzlesAssault(Vector3 hits)
+    IEnumerator MuzzlesAssault(Vector3 hit)
     {
 
         yield return new WaitForSeconds(muzzleWait);
@@ -174,19 +174,19 @@ public class Guns : MonoBehaviour {
 
         if (fireAssault && levelUiCanvas.bullet.valueCurrent > 0)
         {
-            Transform some = PoolManager.Pools["Desert"].Spawn("PistolBullet", bulletSpawn.transform.position, bulletSpawn.transform.rotation);
+            Transform assaultBullet = PoolManager.Pools["Desert"].Spawn("PistolBullet", bulletSpawn.transform.position, bulletSpawn.transform.rotation);
             levelUiCanvas.bullet.valueCurrent -= 1;
             levelUiCanvas.score.valueCurrent += 1;
-            some.gameObject.GetComponent<Rigidbody>().velocity = (hits - bulletSpawn.transform.position).normalized * speed;
-            objects.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
-            PoolManager.Pools["Desert"].Despawn(some, 4f);
+            assaultBullet.gameObject.GetComponent<Rigidbody>().velocity = (hit - bulletSpawn.transform.position).normalized * speed;
+            target.GetComponent<DamageManager>().ApplyDamageSpecific(damage);
+            PoolManager.Pools["Desert"].Despawn(assaultBullet, 4f);
 
 
 
             if (palm.save.Sound)
             {
-                Transform ak47sound = PoolManager.Pools["Desert"].Spawn("AK47Sound", transform.position, transform.rotation);
-                PoolManager.Pools["Desert"].Despawn(ak47sound, 2f);
+                Transform ak47Sound = PoolManager.Pools["Desert"].Spawn("AK47Sound", transform.position, transform.rotation);
+                PoolManager.Pools["Desert"].Despawn(ak47Sound, 2f);
             }
 
             StartCoroutine(Muzzles());

@@ -23,8 +23,8 @@ public class HumanGuns : MonoBehaviour {
 	float timer;
 	float waitTime = 3f;
 
-	private Vector3 hitingPoint;
-	GameObject obj;
+	private Vector3 hitPoint;
+	GameObject target;
 	List<GameObject> upgradedGuns = new List<GameObject>();
 
 
@@ -125,9 +125,9 @@ public class HumanGuns : MonoBehaviour {
 				{
 					if (hit.collider.gameObject.tag == "Enemy") 
 					{
-						hitingPoint = hit.point;
+						hitPoint = hit.point;
 						aimIK.solver.target = hit.transform;
-						obj = hit.collider.gameObject;
+						target = hit.collider.gameObject;
 						RunShoot ();
 						// Clearing runStart stops the three-second timer from sending the runner
 						// back to Run.
@@ -259,10 +259,10 @@ public class HumanGuns : MonoBehaviour {
 	{
 		// ShotGun uses big-gun animation layers but the single Fire call.
 		if (gun.gameObject.tag == "SmallGun" || gun.tag == "ShotGun") {
-			gun.GetComponent<Guns> ().Fire (hitingPoint,obj);
+			gun.GetComponent<Guns> ().Fire (hitPoint,target);
 		}
 		if (gun.gameObject.tag == "BigGun") {
-			gun.GetComponent<Guns> ().FireAssault (hitingPoint,obj);
+			gun.GetComponent<Guns> ().FireAssault (hitPoint,target);
 		}
 	}
 

@@ -66,8 +66,8 @@ public class LevelUI : MonoBehaviour
         }
         if (!save.InfinityOn)
         {
-            LevelClass levelClasses = save.list[save.levelPresent];
-            string label = levelClasses.levelName;
+            LevelClass levelClass = save.list[save.levelPresent];
+            string label = levelClass.levelName;
             // Names are compared exactly, internal spaces included. A level whose name matches
             // neither list gets no PlayerSet call.
             if (label == "Desert (Single Lane)" || label == "Desert    (Two Lanes)" || label == "Desert   (Three Lanes)" || label == "Desert   (Four Lanes)" || label == "Tutorial")

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class PlayerDeath : MonoBehaviour {
 	public int HP = 1000;
-	private LevelUI canVAS;
+	private LevelUI levelUI;
 
 	void Awake(){
-		canVAS = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
+		levelUI = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
 	}
 
 	/// <summary>
@@ -14,8 +14,8 @@ public class PlayerDeath : MonoBehaviour {
 	public void ApplyDamagePlayer(int damage){
 		bool alive = HP > 0;
 		HP -= damage;
-		canVAS.health.valueCurrent = HP;
+		levelUI.health.valueCurrent = HP;
 		if (alive && HP <= 0)
-			canVAS.Dead ();
+			levelUI.Dead ();
 	}
 }

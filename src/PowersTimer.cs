@@ -5,10 +5,10 @@ public class PowersTimer : MonoBehaviour {
 	public float timeLeft;
 	public GameObject power;
 	public bool powerShieldBool;
-	private LevelUI canVAS;
+	private LevelUI levelUI;
 
 	void Awake(){
-		canVAS = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
+		levelUI = GameObject.Find ("Canvas").GetComponent<LevelUI> ();
 	}
 
 	public void StartingTime(){
@@ -24,10 +24,10 @@ public class PowersTimer : MonoBehaviour {
 		if (timeLeft <= 0) {
 			if (power)
 				power.SetActive (false);
-			if (gameObject == canVAS.cloak)
-				canVAS.CloakMaterial2To1 ();
-			if (gameObject == canVAS.scoreDouble || gameObject == canVAS.scoreTriple)
-				canVAS.scoremultiplier = 1;
+			if (gameObject == levelUI.cloak)
+				levelUI.CloakMaterial2To1 ();
+			if (gameObject == levelUI.scoreDouble || gameObject == levelUI.scoreTriple)
+				levelUI.scoremultiplier = 1;
 			gameObject.SetActive (false);
 		}
 	}

@@ -194,11 +194,11 @@ namespace UnityEngine.UI
                         SwipeDirection = global::Swipe.Right;
                         if (!Panel.GetComponent<LoopHorizontalScrollRect>().horizontal)
                         {
-                            var post = Rect.GetComponent<RectTransform>().localPosition;
+                            var position = Rect.GetComponent<RectTransform>().localPosition;
                             // Nudges the content 400 units back from the locked end so scrolling
                             // can resume.
-                            post.x += 400f;
-                            Rect.GetComponent<RectTransform>().localPosition = post;
+                            position.x += 400f;
+                            Rect.GetComponent<RectTransform>().localPosition = position;
                             Panel.GetComponent<LoopHorizontalScrollRect>().horizontal = true;
 
                         }
@@ -235,9 +235,9 @@ namespace UnityEngine.UI
                         SwipeDirection = global::Swipe.Right;
                         if (!Panel.GetComponent<LoopHorizontalScrollRect>().horizontal)
                         {
-                            var post = Rect.GetComponent<RectTransform>().localPosition;
-                            post.x += 400f;
-                            Rect.GetComponent<RectTransform>().localPosition = post;
+                            var position = Rect.GetComponent<RectTransform>().localPosition;
+                            position.x += 400f;
+                            Rect.GetComponent<RectTransform>().localPosition = position;
                             Panel.GetComponent<LoopHorizontalScrollRect>().horizontal = true;
 
                         }
