@@ -163,7 +163,7 @@ public class BlockSticker : MonoBehaviour {
 				for (int i = 0; i < randomAnti; i++) {
 					randomWays = Random.Range (0, blockStick.ways.Count);
 					List<GameObject> pillarWays = new List<GameObject> ();
-					pillarWays.Add (blockStick.ways [randomWays].transform.gameObject);
+					pillarWays.Add (blockStick.ways [randomWays]);
 					// The pillar goes on the way itself or on one of its two children, each
 					// equally likely.
 					pillarWays.Add (blockStick.ways [randomWays].transform.GetChild (0).gameObject);
@@ -210,7 +210,7 @@ public class BlockSticker : MonoBehaviour {
 			temp.AddRange (junction);
 			int itrRandom = Random.Range (0,temp.Count);
 			// The next piece attaches at the first child of this piece's first child.
-			currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).transform.GetChild (0).position, this.transform.GetChild (0).transform.GetChild (0).rotation);
+			currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).GetChild (0).position, this.transform.GetChild (0).GetChild (0).rotation);
 			currentCliff = currentCliffTransform.gameObject;
 			this.GetComponentInChildren<OnOffer> ().nextCliff = currentCliff;
 		}
@@ -268,7 +268,7 @@ public class BlockSticker : MonoBehaviour {
 		int itrRandom = Random.Range (0,temp.Count);
 		// Child z of the first child is the attach point: 0 is left, 1 is right, and JunctionFour
 		// also uses 2 for Jn4.
-		currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).transform.GetChild (z).position, this.transform.GetChild (0).transform.GetChild (z).rotation);
+		currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).GetChild (z).position, this.transform.GetChild (0).GetChild (z).rotation);
 		currentCliff = currentCliffTransform.gameObject;
 		// Jn3 pieces record their spawns in OnOff instead, so nextCliff is only set for Jn1 and
 		// Jn2.
@@ -280,7 +280,7 @@ public class BlockSticker : MonoBehaviour {
 	private void JunctionFour(int z){
 		temp = new List<GameObject> (cliff);
 		int itrRandom = Random.Range (0,temp.Count);
-		currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).transform.GetChild (z).position, this.transform.GetChild (0).transform.GetChild (z).rotation);
+		currentCliffTransform = PoolManager.Pools ["Desert"].Spawn(temp[itrRandom].transform, this.transform.GetChild (0).GetChild (z).position, this.transform.GetChild (0).GetChild (z).rotation);
 		currentCliff = currentCliffTransform.gameObject;
 	}
 }

@@ -102,10 +102,10 @@ public class CharacterMovement : MonoBehaviour
 
 			for (int i=0; i<4;i++)
 			{
-				path0[i] = obs.spawnPoints[0].transform.GetChild(i).transform;
-				path1[i] = obs.spawnPoints[1].transform.GetChild(i).transform;
-				path2[i] = obs.spawnPoints[2].transform.GetChild(i).transform;
-				path3[i] = obs.spawnPoints[3].transform.GetChild(i).transform;
+				path0[i] = obs.spawnPoints[0].transform.GetChild(i);
+				path1[i] = obs.spawnPoints[1].transform.GetChild(i);
+				path2[i] = obs.spawnPoints[2].transform.GetChild(i);
+				path3[i] = obs.spawnPoints[3].transform.GetChild(i);
 			}
 
 			paths[0] = path0;
@@ -124,9 +124,9 @@ public class CharacterMovement : MonoBehaviour
 
 			for (int i = 0; i < 4; i++)
 			{
-				path0[i] = obs.spawnPoints[0].transform.GetChild(i).transform;
-				path1[i] = obs.spawnPoints[1].transform.GetChild(i).transform;
-				path2[i] = obs.spawnPoints[2].transform.GetChild(i).transform;
+				path0[i] = obs.spawnPoints[0].transform.GetChild(i);
+				path1[i] = obs.spawnPoints[1].transform.GetChild(i);
+				path2[i] = obs.spawnPoints[2].transform.GetChild(i);
 			}
 
 			paths[0] = path0;
@@ -144,8 +144,8 @@ public class CharacterMovement : MonoBehaviour
 
 			for (int i = 0; i < 4; i++)
 			{
-				path0[i] = obs.spawnPoints[0].transform.GetChild(i).transform;
-				path1[i] = obs.spawnPoints[1].transform.GetChild(i).transform;
+				path0[i] = obs.spawnPoints[0].transform.GetChild(i);
+				path1[i] = obs.spawnPoints[1].transform.GetChild(i);
 			}
 
 			paths[0] = path0;
@@ -162,7 +162,7 @@ public class CharacterMovement : MonoBehaviour
 
 			for (int i = 0; i < 4; i++)
 			{
-				path0[i] = obs.spawnPoints[0].transform.GetChild(i).transform;
+				path0[i] = obs.spawnPoints[0].transform.GetChild(i);
 			}
 
 			paths[0] = path0;
@@ -182,7 +182,7 @@ public class CharacterMovement : MonoBehaviour
 		gameObject.transform.position = new Vector3(transform.position.x,transform.position.y, cubing.transform.position.z);
 		foreach (Transform t in path0)
 		{
-			t.position = new Vector3(path0X, t.transform.position.y, t.transform.position.z);
+			t.position = new Vector3(path0X, t.position.y, t.position.z);
 		}
 
 		if (iPath == 0)

@@ -77,8 +77,8 @@ public class DamageManager : MonoBehaviour {
 		GameObject obj = GameObject.Find ("Cube");
 		Transform t = obj.GetComponent<MobileSwipe>().aimIK.solver.target;
 		if (t != null) {
-			if (t.gameObject.name == "Icosphere" || t.transform.parent.GetComponent<AlienGun>().parent == dad) {
-				GameObject player = obj.transform.GetComponent<MobileSwipe>().palm.gameObject;
+			if (t.gameObject.name == "Icosphere" || t.parent.GetComponent<AlienGun>().parent == dad) {
+				GameObject player = obj.GetComponent<MobileSwipe>().palm.gameObject;
 				player.GetComponent<HumanGuns> ().Run ();
 				player.GetComponent<HumanGuns> ().gun.GetComponent<Guns> ().fire = false;
 				player.GetComponent<HumanGuns> ().gun.GetComponent<Guns> ().fireAssault = false;

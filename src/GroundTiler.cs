@@ -9,10 +9,10 @@ public class GroundTiler : MonoBehaviour {
 	/// reset to 0.
 	/// </summary>
 	void OnTriggerEnter(Collider other) {
-		if (other.GetComponent <Collider>().gameObject.tag == "Player" && this.gameObject.name =="Road1") {
+		if (other.gameObject.tag == "Player" && this.gameObject.name =="Road1") {
 			road2.transform.position = new Vector3 (0, 0, transform.position.z + 350f);
 		}
-		if (other.GetComponent <Collider>().gameObject.tag == "Player" && this.gameObject.name =="Road2") {
+		if (other.gameObject.tag == "Player" && this.gameObject.name =="Road2") {
 			road1.transform.position = new Vector3 (0, 0, transform.position.z + 350f);
 		}
 	}

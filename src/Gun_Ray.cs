@@ -14,7 +14,6 @@ public class Gun_Ray : Gun {
 			// 1 as forward. With maxSpread 0.1 and spread 0.05 each offset falls within ±0.005.
 			Vector3 direction = muzzlePoint.TransformDirection(Random.Range(-maxSpread, maxSpread) * spread, 
 			                                 Random.Range(-maxSpread, maxSpread) * spread, 1.0f);  
-			int porcessed = 0;
 			// RaycastAll returns every collider along the ray up to maxRange, so one shot can hit
 			// several targets and surfaces.
 			RaycastHit[] raycasts = Physics.RaycastAll(position, direction, maxRange);
@@ -30,16 +29,15 @@ public class Gun_Ray : Gun {
 							//spawn a bullet hole at hit point
 							BulletHoleManager.bulletHole.SpawnHole(raycasts[i]);
 						}
-						porcessed++;
 					}
 				}
 				
 				// Casts from the last hit point back toward the first over the same span, so
 				// surfaces met in the reverse direction also get holes; colliders with Health are
 				// skipped so live targets are not hit twice.
-				Vector3 dir = (raycasts[0].point - raycasts[(raycasts.Length -1)].point).normalized;
-				float dist = (raycasts[(raycasts.Length -1)].point - raycasts[0].point).magnitude; 
-				RaycastHit[] rays = Physics.RaycastAll(raycasts[(raycasts.Length -1)].point, dir, dist);
+				Vector3 dir = (raycasts[0].point - raycasts[raycasts.Length - 1].point).normalized;
+				float dist = (raycasts[raycasts.Length - 1].point - raycasts[0].point).magnitude; 
+				RaycastHit[] rays = Physics.RaycastAll(raycasts[raycasts.Length - 1].point, dir, dist);
 				for (int i = 0; i < rays.Length; i++) {
 					Health health = rays[i].collider.GetComponent<Health>();
 					if(health){
@@ -59,7 +57,7 @@ public class Gun_Ray : Gun {
 					tmpTracer.transform.rotation = rotation;
 				}else{
 					//spawn tracer
-					tmpTracer = Instantiate(tracer, position, rotation) as GameObject;
+					tmpTracer = Instantiate(tracer, position, rotation);
 				}
 			}
 			

@@ -120,7 +120,7 @@ public class HumanGuns : MonoBehaviour {
 				// Only colliders tagged "Enemy" become the aim target. Taps on anything else do
 				// nothing.
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-				RaycastHit hit = new RaycastHit ();
+				RaycastHit hit;
 				if (Physics.Raycast (ray, out hit, 100000f)) 
 				{
 					if (hit.collider.gameObject.tag == "Enemy") 
@@ -258,10 +258,10 @@ public class HumanGuns : MonoBehaviour {
 	void Shooting()
 	{
 		// ShotGun uses big-gun animation layers but the single Fire call.
-		if (gun.gameObject.tag == "SmallGun" || gun.tag == "ShotGun") {
+		if (gun.tag == "SmallGun" || gun.tag == "ShotGun") {
 			gun.GetComponent<Guns> ().Fire (hitPoint,target);
 		}
-		if (gun.gameObject.tag == "BigGun") {
+		if (gun.tag == "BigGun") {
 			gun.GetComponent<Guns> ().FireAssault (hitPoint,target);
 		}
 	}

@@ -250,7 +250,7 @@ public class LevelUI : MonoBehaviour
             {
             PortalObjs[i].SetActive(true);
             }
-        PortalObjs[(PortalObjs.Length) - 1].SetActive(true);
+        PortalObjs[PortalObjs.Length - 1].SetActive(true);
        
         PH.ip1 = 1000;
         PH.iportal1 = 1000;
@@ -262,10 +262,7 @@ public class LevelUI : MonoBehaviour
     public void EndWait()
     {
         PH.powers.Clear();
-        int p = 20;
-        Transform a = PoolManager.Pools["Desert"].prefabs["Power" + p];
-        GameObject powerpre = a.gameObject;
-        PH.powers.Add(powerpre);
+        PH.powers.Add(PoolManager.Pools["Desert"].prefabs["Power20"].gameObject);
         PH.PortalEndBool = true;
     }
     //Create the PowerUp - GOld and Gem

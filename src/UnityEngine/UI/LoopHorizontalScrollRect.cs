@@ -129,7 +129,7 @@ namespace UnityEngine.UI
         void Update()
         {
             // Bounds handling only starts once every item has been laid out.
-            if (GetComponent<LoopHorizontalScrollRect>().totalCount == i)
+            if (totalCount == i)
             {
                 activate = true;
             }
@@ -176,12 +176,12 @@ namespace UnityEngine.UI
                 Touch t = Input.GetTouch(0);
                 if (t.phase == TouchPhase.Began)
                 {
-                    _firstPressPos = new Vector2(t.position.x, t.position.y);
+                    _firstPressPos = t.position;
                 }
                 if (t.phase == TouchPhase.Ended)
                 {
-                    _secondPressPos = new Vector2(t.position.x, t.position.y);
-                    _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
+                    _secondPressPos = t.position;
+                    _currentSwipe = new Vector2(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
                     // MinSwipeLength is 1 pixel, so almost any movement counts as a swipe.
                     if (_currentSwipe.magnitude < MinSwipeLength)
                     {
@@ -223,7 +223,7 @@ namespace UnityEngine.UI
                 if (Input.GetMouseButtonUp(0))
                 {
                     _secondClickPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    _currentSwipe = new Vector3(_secondClickPos.x - _firstClickPos.x, _secondClickPos.y - _firstClickPos.y);
+                    _currentSwipe = new Vector2(_secondClickPos.x - _firstClickPos.x, _secondClickPos.y - _firstClickPos.y);
                     if (_currentSwipe.magnitude < MinSwipeLength)
                     {
                         SwipeDirection = Swipe.None;
